@@ -13,7 +13,7 @@ public class BgGridCell : MonoBehaviour
 
 
     public void InitInfo() {
-        
+        IsSign = false;
     }
 
     /// <summary>

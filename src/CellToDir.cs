@@ -1,0 +1,7 @@
+public enum CellToDir
+{
+    up,
+    down,
+    left,
+    right,
+}
