@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public class Scene
 {
-    public const string Commands = "commands: up, down, left, right, icons, icon N, close, quit\n";
+    public const string Commands = "commands: up, down, left, right, tap ROW COL, icons, icon N, close, quit\n";
 
     public readonly Game game;
     public readonly BgGrid grid;
@@ -88,14 +88,21 @@ public class Scene
     public string Run(string line)
     {
         string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        int n = -1;
+        int n = -1, m = -1;
         bool hasN = w.Length > 1 && int.TryParse(w[1], out n);
+        bool hasM = w.Length > 2 && int.TryParse(w[2], out m);
         switch (w.Length > 0 ? w[0] : "")
         {
             case "up": grid.UpEvent(); break;
             case "down": grid.DownEvent(); break;
             case "left": grid.LeftEvent(); break;
             case "right": grid.RightEvent(); break;
+            case "tap" when hasN && hasM && Cell(n, m) != null:
+                // the centre of the cell's place on screen, the board centred on the screen
+                RectTransform rt = Cell(n, m).GetComponent<RectTransform>();
+                float half = rt.sizeDelta.x * 0.5f;
+                Input.Press(new Vector3(Screen.width * 0.5f + rt.anchoredPosition.x + half, Screen.height * 0.5f + rt.anchoredPosition.y - half, 0));
+                break;
             case "icons": panel.Show(); break;
             case "icon" when hasN && 0 <= n && n < iconRoot.childCount:
                 iconRoot.GetChild(n).GetComponent<BgSelcell>().CellTouchEvent();

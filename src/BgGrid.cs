@@ -279,7 +279,10 @@ public class BgGrid : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-    
+        if (Input.GetMouseButtonDown(0))
+        {
+            HandelTouch(Input.mousePosition);
+        }
     }
 
 
@@ -287,11 +290,20 @@ public class BgGrid : MonoBehaviour
     {
         int row0 = row;
         int col0 = col;
+        // A cell in the marker's row or column slides the marker toward it; any other cell does nothing.
+        if (row0 == curRedCell.row && col0 != curRedCell.col)
+        {
+            MoveEvent(col0 < curRedCell.col ? CellToDir.left : CellToDir.right);
+        }
+        else if (col0 == curRedCell.col && row0 != curRedCell.row)
+        {
+            MoveEvent(row0 < curRedCell.row ? CellToDir.up : CellToDir.down);
+        }
     }
 
     /// <summary>
     /// The touch box spans from the board's top-left corner in screen pixels; the cell indexes
-    /// truncate cell size to whole pixels.
+    /// divide by the real cell size, which need not be a whole number of pixels.
     /// </summary>
     private void HandelTouch(Vector2 touchPos) {
         //只检查九宫格中的格子是否被点击
@@ -313,9 +325,9 @@ public class BgGrid : MonoBehaviour
         if (startX <= touchX && touchX <= endX && endY<=touchY && touchY<=startY) {
             Vector2 touchInCandleScreenPos = touchPos - new Vector2(startX,endY);
             //计算列
-            int row0 =(int) touchInCandleScreenPos.x / (int)curcellSize;
+            int row0 =(int)(touchInCandleScreenPos.x / curcellSize);
             //计算行
-            int col0 = (int)touchInCandleScreenPos.y / (int)curcellSize;
+            int col0 = (int)(touchInCandleScreenPos.y / curcellSize);
 
             int row1 = gridCellRow - col0 - 1;
             int col1 = row0;

@@ -94,6 +94,26 @@ public class GameTests
     }
 
     [Fact]
+    public void AScreenTouchNearTheFarEdgeOfTheLastColumnSlidesAlongThatColumnAndOneOffBothLinesDoesNothing()
+    {
+        Scene s = Board((3, 7), (2, 7), (1, 7), (0, 7), (7, 0));
+        RectTransform rt = s.Cell(0, 7).GetComponent<RectTransform>();
+        float size = rt.sizeDelta.x;
+        Input.Press(new Vector3(540 + rt.anchoredPosition.x + size - 0.25f, 960 + rt.anchoredPosition.y - size * 0.5f, 0));
+        s.Frame();
+        Assert.Equal("# # # # # # # @", Row(s, 0));
+        Assert.StartsWith("level 1  steps 1/", s.Run("tap 7 0"));
+    }
+
+    [Fact]
+    public void TouchingACellByKeySlidesAlongTheMarkersRow()
+    {
+        Scene s = Board((3, 7), (3, 6), (3, 5), (7, 0));
+        s.grid.TouchBgGridCell(3 * 8 + 4);
+        Assert.Equal("# # # # # @ o o", Row(s, 3));
+    }
+
+    [Fact]
     public void ModeTwoStartsOnATwelveByTwelveBoard()
     {
         Scene s = Start(GameMode.GameMode_002);
