@@ -84,6 +84,13 @@ public class Scene
             .FirstOrDefault(c => c != null && c.row == row && c.col == col);
     }
 
+    /// <summary>The screen point at (x, y) from the cell's top-left corner, the board centred on the screen.</summary>
+    public static Vector3 OnScreen(BgGridCell cell, float x, float y)
+    {
+        Vector2 pos = cell.GetComponent<RectTransform>().anchoredPosition;
+        return new Vector3(Screen.width * 0.5f + pos.x + x, Screen.height * 0.5f + pos.y + y, 0);
+    }
+
     /// <summary>Calls what the command's button calls, runs one frame and returns the screen.</summary>
     public string Run(string line)
     {
@@ -98,10 +105,8 @@ public class Scene
             case "left": grid.LeftEvent(); break;
             case "right": grid.RightEvent(); break;
             case "tap" when hasN && hasM && Cell(n, m) != null:
-                // the centre of the cell's place on screen, the board centred on the screen
-                RectTransform rt = Cell(n, m).GetComponent<RectTransform>();
-                float half = rt.sizeDelta.x * 0.5f;
-                Input.Press(new Vector3(Screen.width * 0.5f + rt.anchoredPosition.x + half, Screen.height * 0.5f + rt.anchoredPosition.y - half, 0));
+                float half = Cell(n, m).GetComponent<RectTransform>().sizeDelta.x * 0.5f;
+                Input.Press(OnScreen(Cell(n, m), half, -half));
                 break;
             case "icons": panel.Show(); break;
             case "icon" when hasN && 0 <= n && n < iconRoot.childCount:

@@ -97,9 +97,8 @@ public class GameTests
     public void AScreenTouchNearTheFarEdgeOfTheLastColumnSlidesAlongThatColumnAndOneOffBothLinesDoesNothing()
     {
         Scene s = Board((3, 7), (2, 7), (1, 7), (0, 7), (7, 0));
-        RectTransform rt = s.Cell(0, 7).GetComponent<RectTransform>();
-        float size = rt.sizeDelta.x;
-        Input.Press(new Vector3(540 + rt.anchoredPosition.x + size - 0.25f, 960 + rt.anchoredPosition.y - size * 0.5f, 0));
+        float size = s.Cell(0, 7).GetComponent<RectTransform>().sizeDelta.x;
+        Input.Press(Scene.OnScreen(s.Cell(0, 7), size - 0.25f, -size * 0.5f));
         s.Frame();
         Assert.Equal("# # # # # # # @", Row(s, 0));
         Assert.StartsWith("level 1  steps 1/", s.Run("tap 7 0"));
