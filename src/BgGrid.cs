@@ -288,16 +288,14 @@ public class BgGrid : MonoBehaviour
 
     private void HandleTouchByRowCol(int row,int col) 
     {
-        int row0 = row;
-        int col0 = col;
         // A cell in the marker's row or column slides the marker toward it; any other cell does nothing.
-        if (row0 == curRedCell.row && col0 != curRedCell.col)
+        if (row == curRedCell.row && col != curRedCell.col)
         {
-            MoveEvent(col0 < curRedCell.col ? CellToDir.left : CellToDir.right);
+            MoveEvent(col < curRedCell.col ? CellToDir.left : CellToDir.right);
         }
-        else if (col0 == curRedCell.col && row0 != curRedCell.row)
+        else if (col == curRedCell.col && row != curRedCell.row)
         {
-            MoveEvent(row0 < curRedCell.row ? CellToDir.up : CellToDir.down);
+            MoveEvent(row < curRedCell.row ? CellToDir.up : CellToDir.down);
         }
     }
 
@@ -307,10 +305,6 @@ public class BgGrid : MonoBehaviour
     /// </summary>
     private void HandelTouch(Vector2 touchPos) {
         //只检查九宫格中的格子是否被点击
-        //判断屏幕边长
-        int screenWidth = Screen.width;
-        int screenHeight = Screen.height;
-
         float boardWidth = gridCellRow * curcellSize;
         float startX = curGridScreenStartPos.x;
         float endX = startX + boardWidth;
@@ -323,16 +317,15 @@ public class BgGrid : MonoBehaviour
         float touchY = touchPos.y;
 
         if (startX <= touchX && touchX <= endX && endY<=touchY && touchY<=startY) {
-            Vector2 touchInCandleScreenPos = touchPos - new Vector2(startX,endY);
+            Vector2 touchInGridPos = touchPos - new Vector2(startX,endY);
             //计算列
-            int row0 =(int)(touchInCandleScreenPos.x / curcellSize);
+            int col =(int)(touchInGridPos.x / curcellSize);
             //计算行
-            int col0 = (int)(touchInCandleScreenPos.y / curcellSize);
+            int rowFromBottom = (int)(touchInGridPos.y / curcellSize);
 
-            int row1 = gridCellRow - col0 - 1;
-            int col1 = row0;
+            int row = gridCellRow - rowFromBottom - 1;
 
-            HandleTouchByRowCol(row1,col1);
+            HandleTouchByRowCol(row,col);
 
             //先判断有么有赢
             if (IsWin())
