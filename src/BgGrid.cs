@@ -87,16 +87,13 @@ public class BgGrid : MonoBehaviour
     private void GeneralGridInfo(int passId,GameMode _mode) 
     {
         //新游戏需要大量的边长信息
-        float aa = canvas.transform.localScale.x;
-        float upPanelHeight = 500 * aa;
-        float downPanelHeight = 300 * aa;
-
-        GameMode gameMode = _mode;
-       
+        float canvasScale = canvas.transform.localScale.x;
+        float upPanelHeight = 500 * canvasScale;
+        float downPanelHeight = 300 * canvasScale;
 
         int row = 10;
         int col = 10;
-        switch (gameMode)
+        switch (_mode)
         {
             case GameMode.GameMode_001:
                 if (passId <= 10)    {row = 8;}
@@ -131,10 +128,6 @@ public class BgGrid : MonoBehaviour
         // the top and bottom panels.
         float canUseSize = Mathf.Min(canSizeWidth, canSizeHeight);
 
-        canSizeWidth = canUseSize;
-        float canSizeHeight0 = canUseSize;
-        float canSizeHeight1 = canUseSize;
-
         //获取每个cell应该设置的宽度
        float cellsize = canUseSize / row;
         float gridWidth = cellsize * row;
@@ -151,7 +144,7 @@ public class BgGrid : MonoBehaviour
 
         // Undoes the canvas scale so cell sizes computed in screen pixels map one to one to local
         // units.
-        this.transform.localScale = new Vector3(1f / aa, 1f / aa, 1);
+        this.transform.localScale = new Vector3(1f / canvasScale, 1f / canvasScale, 1);
 
         //根据cell代你想生成带你长度的格子
         CreateGrid(row, col, cellsize);
