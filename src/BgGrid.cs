@@ -690,10 +690,10 @@ public class BgGrid : MonoBehaviour
                 if (curState == 0)
                 {
                     //查看右边的cell是不是1
-                    int toLeftIndex = i + 1;
-                    if (toLeftIndex <= maxCol - 1)
+                    int toRightIndex = i + 1;
+                    if (toRightIndex <= maxCol - 1)
                     {
-                        if (tempDirArr[r, toLeftIndex] == 1)
+                        if (tempDirArr[r, toRightIndex] == 1)
                         {
                             //添加失败，选择下一个坐标重新获取
                         }
@@ -743,10 +743,10 @@ public class BgGrid : MonoBehaviour
                 if (curState == 0)
                 {
                     //查看上边的cell是不是1
-                    int toLeftIndex = i - 1;
-                    if (0 <= toLeftIndex)
+                    int toUpIndex = i - 1;
+                    if (0 <= toUpIndex)
                     {
-                        if (tempDirArr[toLeftIndex, c] == 1)
+                        if (tempDirArr[toUpIndex, c] == 1)
                         {
                             //添加失败，选择下一个坐标重新获取
                         }
@@ -795,10 +795,10 @@ public class BgGrid : MonoBehaviour
                 if (curState == 0)
                 {
                     //查看下边的cell是不是1
-                    int toLeftIndex = i + 1;
-                    if (toLeftIndex <= maxRow - 1)
+                    int toDownIndex = i + 1;
+                    if (toDownIndex <= maxRow - 1)
                     {
-                        if (tempDirArr[toLeftIndex, c] == 1)
+                        if (tempDirArr[toDownIndex, c] == 1)
                         {
                             //添加失败，选择下一个坐标重新获取
                         }
