@@ -169,8 +169,7 @@ public class BgGrid : MonoBehaviour
     /// </summary>
     private int GetKeyByRowCol(int row,int col,int maxRow) 
     {
-        int key = row * maxRow + col;
-        return key;   
+        return row * maxRow + col;
     }
     private void GetRowColByKey(out int row, out int col, int key, int maxRow)
     {
@@ -450,10 +449,10 @@ public class BgGrid : MonoBehaviour
 
             FillPath(curCell,useCell,ref tempDirArr);
 
-            string tempStr = string.Format($"({curCellrow},{curCellCol})->({useCell.row},{useCell.col}): list:");
+            string tempStr = $"({curCellrow},{curCellCol})->({useCell.row},{useCell.col}): list:";
             for (int i = 0; i < curCellCount; ++i){
                 var tnpcell = canUseList[i];
-                tempStr += string.Format($"({tnpcell.row},{tnpcell.col}),");
+                tempStr += $"({tnpcell.row},{tnpcell.col}),";
             }
             Debug.Log(tempStr);
             //刷新当前cell数据
@@ -479,7 +478,6 @@ public class BgGrid : MonoBehaviour
         {
             BgGridCell fromCell = curCellList[i - 1];
             BgGridCell toCell = curCellList[i];
-            CellToDir cellDir = GetCelldir(curCell, toCell);
             List<BgGridCell> curPassCellList = new List<BgGridCell>();
             GetPathCellList(fromCell,toCell, curPassCellList);
          
