@@ -65,10 +65,8 @@ public class BgHandleUI : MonoBehaviour,IUIManager
     /// </summary>
     public void UnLockBgIcon() 
     {   
-        {
-            GameData.SetBgCellIsUnLock(curClickIconId, (int)1);
-            UpdateCells();
-        }
+        GameData.SetBgCellIsUnLock(curClickIconId, 1);
+        UpdateCells();
     }
 
     public void SelBgCellEvent(BgSelcell cell) {
