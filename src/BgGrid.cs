@@ -908,20 +908,20 @@ public class BgGrid : MonoBehaviour
         List<BgGridCell> curPassCellList = new List<BgGridCell>();
         GetPassCellInfo(curRedCell, dir, curPassCellList);
 
-        int passDelCount = curPassCellList.Count;
+        int passCellCount = curPassCellList.Count;
         // A list of one holds only the marker's own cell, so the move is ignored and no step is
         // counted.
-        if (passDelCount <= 1) {
+        if (passCellCount <= 1) {
             return;
         }
 
-        for (int i = 0; i < passDelCount; i++)
+        for (int i = 0; i < passCellCount; i++)
         {
             BgGridCell passCell = curPassCellList[i];
             passCell.IsSign = true;
         }
 
-        SetRedCell(curPassCellList[passDelCount - 1]);
+        SetRedCell(curPassCellList[passCellCount - 1]);
         //记录步数
         curStep++;
         //判断胜利
